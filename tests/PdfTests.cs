@@ -87,7 +87,7 @@ public class PdfTests
     [InlineData("x", "pages.pdf", "code", "png", "")]
     [InlineData("", "missing.pdf", "missing", "png", "")]
     [InlineData("", "pages.txt", "text", "png", "")]
-    [InlineData("", "pages.pdf", "unknown", "gif", "success")]
+    [InlineData("", "pages.pdf", "unknown", "gif", "")]
     public void RefusalsWriteNoFile(string code, string file, string prefix, string format, string output)
     {
         File.Copy(MakePdf("pages.pdf"), Path.Combine(Dir, "pages.txt"), true);

@@ -94,8 +94,7 @@ namespace pdf
                             // page 7 give "out_00007".
                             string imageFilePath = outputFilePath + "_" + (i + 1).ToString("D5");
 
-                            // An unrecognised format saves nothing, yet "success" is still
-                            // printed.
+                            // An unrecognised format saves nothing and ends without "success".
                             if (imageformat == "png")
                             {
                                 image.Save(imageFilePath + ".png", ImageFormat.Png);
@@ -111,6 +110,10 @@ namespace pdf
                             else if (imageformat == "tif")
                             {
                                 image.Save(imageFilePath + ".tif", ImageFormat.Tiff);
+                            }
+                            else
+                            {
+                                return;
                             }
 
                         }

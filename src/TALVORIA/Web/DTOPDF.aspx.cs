@@ -34,9 +34,11 @@ namespace TALVORIA.Web
 
             pdfDoc.AutoCreatePages = true;
 
-            Bitmap objBitmap = CreateBitmap(strHtml);
-            pdfDoc.LastPage.Graphics.DrawImage(PointF.Empty, objBitmap, imageState);
-            pdfDoc.Save("Test.pdf", Response, HttpReadType.Save);
+            using (Bitmap objBitmap = CreateBitmap(strHtml))
+            {
+                pdfDoc.LastPage.Graphics.DrawImage(PointF.Empty, objBitmap, imageState);
+                pdfDoc.Save("Test.pdf", Response, HttpReadType.Save);
+            }
         }
         private string CreateHTML()
         {
@@ -61,7 +63,7 @@ namespace TALVORIA.Web
             strHTML.Append("<tr valign=middle>");
             strHTML.Append("<td width=50></td><td width=650>");
 
-            strHTML.Append(strOpenSpan + "Metrics. </b>" + strRowText);
+            strHTML.Append(strOpenSpan + "Metrics. </span>" + strRowText);
 
 
             strHTML.Append("</td><td width=50></td>");
@@ -70,7 +72,7 @@ namespace TALVORIA.Web
             strHTML.Append("<tr valign=middle>");
             strHTML.Append("<td width=50></td><td width=650>");
 
-            strHTML.Append(strOpenSpan + "Payoffs. </b>" + strRowText);
+            strHTML.Append(strOpenSpan + "Payoffs. </span>" + strRowText);
 
 
             strHTML.Append("</td><td width=50></td>");
@@ -79,7 +81,7 @@ namespace TALVORIA.Web
             strHTML.Append("<tr valign=middle>");
             strHTML.Append("<td width=50></td><td width=650>");
 
-            strHTML.Append(strOpenSpan + "Challenges. </b>" + strRowText);
+            strHTML.Append(strOpenSpan + "Challenges. </span>" + strRowText);
 
 
             strHTML.Append("</td><td width=50></td>");
@@ -88,7 +90,7 @@ namespace TALVORIA.Web
             strHTML.Append("<tr valign=middle>");
             strHTML.Append("<td width=50></td><td width=650>");
 
-            strHTML.Append(strOpenSpan + "Milestones. </b>" + strRowText);
+            strHTML.Append(strOpenSpan + "Milestones. </span>" + strRowText);
 
 
             strHTML.Append("</td><td width=50></td>");
