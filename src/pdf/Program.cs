@@ -62,10 +62,6 @@ namespace pdf
                 }
             }
 
-            if (!System.IO.File.Exists(filePath))
-            {
-                return;
-            }
             if (!File.Exists(filePath))
             {
                 return;
